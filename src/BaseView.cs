@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the game's views.
+/// </summary>
+public class BaseView : MonoBehaviour {
+}
