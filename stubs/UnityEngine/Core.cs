@@ -46,11 +46,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public override string ToString()
-        {
-            return name + " (" + GetType().Name + ")";
-        }
-
         public static void Destroy(Object obj, float t = 0)
         {
             if (obj != null) Engine.destroyQueue.Add(new KeyValuePair<Object, float>(obj, Time.time + t));
@@ -256,21 +251,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool m_enabled = true;
-
-        public bool enabled
-        {
-            get { return m_enabled; }
-            set
-            {
-                if (value == m_enabled) return;
-                bool was = isActiveAndEnabled;
-                m_enabled = value;
-                if (was != isActiveAndEnabled) Engine.Call(this, value ? "OnEnable" : "OnDisable");
-            }
-        }
-
-        public bool isActiveAndEnabled { get { return m_enabled && gameObject.activeInHierarchy; } }
+        public bool isActiveAndEnabled { get { return gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -287,11 +268,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, next = Time.time + time, rate = repeatRate });
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
         }
     }
 
@@ -351,19 +327,9 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + message);
-        }
-
         public static void LogError(object message)
         {
             Console.WriteLine("Error: " + message);
-        }
-
-        public static void LogException(Exception exception)
-        {
-            LogError(exception);
         }
     }
 
@@ -437,7 +403,7 @@ namespace UnityEngine
                 IEnumerator top = co.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); more = false; co.stack.Clear(); }
+                catch (Exception e) { Debug.LogError(e); more = false; co.stack.Clear(); }
                 if (!more) { co.stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator) { co.stack.Push((IEnumerator)y); continue; }
@@ -454,7 +420,7 @@ namespace UnityEngine
                 MethodInfo m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
                 if (m == null) continue;
                 try { m.Invoke(c, null); }
-                catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+                catch (TargetInvocationException e) { Debug.LogError(e.InnerException); }
                 return;
             }
         }
@@ -464,7 +430,7 @@ namespace UnityEngine
             if (!(c is Behaviour)) return;
             if (!components.Contains(c)) components.Add(c);
             if (awoken.Add(c)) Call(c, "Awake");
-            if (((Behaviour)c).isActiveAndEnabled) Call(c, "OnEnable");
+            if (c.gameObject.activeInHierarchy) Call(c, "OnEnable");
         }
 
         /// <summary>Runs a change to the hierarchy and sends Awake/OnEnable/OnDisable to what it turned on or off.</summary>
@@ -479,7 +445,7 @@ namespace UnityEngine
                 {
                     if (pair.Value)
                     {
-                        if (c is Behaviour && ((Behaviour)c).enabled && awoken.Contains(c)) Call(c, "OnDisable");
+                        if (awoken.Contains(c)) Call(c, "OnDisable");
                         invokes.RemoveAll(i => i.owner == c);
                         coroutines.RemoveAll(co => co.owner == c);
                     }

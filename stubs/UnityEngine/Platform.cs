@@ -120,10 +120,6 @@ namespace UnityEngine
             string path = Path.Combine(folder, name);
             return File.Exists(path) ? new TextAsset { name = name, bytes = File.ReadAllBytes(path) } as T : null;
         }
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-        }
     }
 
     /// <summary>

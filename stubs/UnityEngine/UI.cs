@@ -38,11 +38,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveAllListeners()
-        {
-            listeners.Clear();
-        }
-
         public void Invoke(T0 arg0)
         {
             foreach (UnityAction<T0> call in listeners.ToArray()) call(arg0);
@@ -103,7 +98,7 @@ namespace UnityEngine.UI
 
     public class Selectable : EventSystems.UIBehaviour
     {
-        public virtual void Select()
+        public void Select()
         {
         }
     }
