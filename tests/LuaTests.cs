@@ -33,6 +33,10 @@ public class LuaTests
         Assert.Null(loader.ReadFile("ui/langmanager"));
 
         string dir = Directory.CreateTempSubdirectory().FullName, luaDir = LuaConst.luaDir;
+        File.WriteAllText(Path.Combine(dir, "panel.lua.bytes"), "return 2");
+        loader.AddSearchBundle(LuaLoader.mode + "_ui", UnityEngine.AssetBundle.LoadFromFile(dir));
+        Assert.Equal("return 2", System.Text.Encoding.UTF8.GetString(loader.ReadFile("ui/view/panel")));
+        Assert.Null(loader.ReadFile("panel"));
         File.WriteAllText(Path.Combine(dir, "disk.lua"), "return 1");
         LuaConst.luaDir = dir;
         loader.beZip = false;
