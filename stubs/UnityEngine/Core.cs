@@ -190,7 +190,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return m_parent; }
-            set { SetParent(value); }
         }
 
         Vector3 lossyScale

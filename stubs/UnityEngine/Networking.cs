@@ -23,7 +23,7 @@ namespace UnityEngine.Networking
         string url;
 
         public DownloadHandler downloadHandler { get; private set; }
-        public long responseCode { get; private set; }
+        long responseCode;
         public string error { get; private set; }
         public bool isDone { get; private set; }
         public bool isNetworkError { get; private set; }

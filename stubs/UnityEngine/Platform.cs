@@ -98,7 +98,6 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public byte[] bytes { get; internal set; }
-        public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
     }
 
     public class Sprite : Object
