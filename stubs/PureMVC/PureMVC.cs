@@ -92,18 +92,13 @@ namespace PureMVC.Patterns
 
         public IProxy RetrieveProxy(string name)
         {
-            IProxy proxy;
-            return proxies.TryGetValue(name, out proxy) ? proxy : null;
+            return proxies.GetValueOrDefault(name);
         }
 
         public IProxy RemoveProxy(string name)
         {
-            IProxy proxy = RetrieveProxy(name);
-            if (proxy != null)
-            {
-                proxies.Remove(name);
-                proxy.OnRemove();
-            }
+            IProxy proxy;
+            if (proxies.Remove(name, out proxy)) proxy.OnRemove();
             return proxy;
         }
 
@@ -136,18 +131,13 @@ namespace PureMVC.Patterns
 
         public IMediator RetrieveMediator(string name)
         {
-            IMediator mediator;
-            return mediators.TryGetValue(name, out mediator) ? mediator : null;
+            return mediators.GetValueOrDefault(name);
         }
 
         public IMediator RemoveMediator(string name)
         {
-            IMediator mediator = RetrieveMediator(name);
-            if (mediator != null)
-            {
-                mediators.Remove(name);
-                mediator.OnRemove();
-            }
+            IMediator mediator;
+            if (mediators.Remove(name, out mediator)) mediator.OnRemove();
             return mediator;
         }
 
