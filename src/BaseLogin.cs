@@ -141,7 +141,7 @@ public class BaseLogin : MonoBehaviour
 
     private void CreateMsgInfo(string baseUrl, string jsonRegisterInfo, SendCallback action = null)
     {
-        byte[] userNameMsg = Encoding.ASCII.GetBytes(jsonRegisterInfo);
+        byte[] userNameMsg = Encoding.UTF8.GetBytes(jsonRegisterInfo);
         byte[] desKey = Encoding.ASCII.GetBytes(APP_KEY);
 
         Tea tea = new Tea();
@@ -191,7 +191,8 @@ public class BaseLogin : MonoBehaviour
     {
         m_loginCallback = callBack;
         m_loginAccount = account;
-        m_loginPasswd = passwd;
+        // The login panel is filled with the kept MD5; that one is used as it is, as when none is given.
+        m_loginPasswd = passwd == PlayerPrefs.GetString("playerPassWord") ? string.Empty : passwd;
         m_loginType = LOGIN_TYPE.CLOUD;
         HandShake(call);
     }
@@ -241,13 +242,13 @@ public class BaseLogin : MonoBehaviour
     private void LoginCallBack(string msg)
     {
         m_loginCallBackInfo = JsonUtility.FromJson<LoginCallBackInfo>(msg);
-        m_loginCallBackInfo.username = m_loginAccount;
+        m_loginCallBackInfo.username = loginInfo.usrname;
         switch (m_loginCallBackInfo.errno)
         {
             case 200:
                 Debug.Log(" LoginCallBack success ");
                 //登陆成功，保存登陆数据
-                SaveAccountInfo(m_loginAccount, m_loginPasswd);
+                SaveAccountInfo(loginInfo.usrname, m_loginPasswd);
                 break;
             case 400:
                 Debug.Log(" LoginCallBack failed" + m_loginCallBackInfo.what);
@@ -276,7 +277,9 @@ public class BaseLogin : MonoBehaviour
         if (m_loginType == LOGIN_TYPE.CLOUD)
         {
             PlayerPrefs.SetString("playerAccount", account);
-            PlayerPrefs.SetString("playerPassWord", password);
+            // Only the password's MD5 is kept; an empty password means the kept MD5 was used.
+            if (!string.IsNullOrEmpty(password))
+                PlayerPrefs.SetString("playerPassWord", StringToMD5(password));
         }
         else if (m_loginType == LOGIN_TYPE.QUICK)
         {
@@ -334,7 +337,7 @@ public class BaseLogin : MonoBehaviour
         m_commonCallBackInfo = JsonUtility.FromJson<CommonCallBackInfo>(msg);
         if (m_commonCallBackInfo.errno.Equals(200))
         {
-            PlayerPrefs.SetString("playerPassWord", m_passWordMD5);
+            PlayerPrefs.SetString("playerPassWord", StringToMD5(m_passWordMD5));
         }
         else
         {
@@ -370,7 +373,7 @@ public class BaseLogin : MonoBehaviour
         m_commonCallBackInfo = JsonUtility.FromJson<CommonCallBackInfo>(msg);
         if (m_commonCallBackInfo.errno.Equals(200))
         {
-            PlayerPrefs.SetString("playerPassWord", m_passWordMD5);
+            PlayerPrefs.SetString("playerPassWord", StringToMD5(m_passWordMD5));
             PlayerPrefs.SetString("playerAccount", m_playerAccount);
             PlayerPrefs.SetString("loginType", LOGIN_TYPE.CLOUD.ToString());
             

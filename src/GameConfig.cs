@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public static class GameConfig 
@@ -51,7 +52,7 @@ public static class GameConfig
 
     public static void Add(string _key, double _value)
     {
-        Add(_key, _value.ToString());
+        Add(_key, _value.ToString(CultureInfo.InvariantCulture));
     }
 
     public static void Add(string _key, bool _value)
@@ -85,7 +86,7 @@ public static class GameConfig
     public static float GetFloat(string _key)
     {
         float result = 0;
-        float.TryParse(TryGet(_key), out result);
+        float.TryParse(TryGet(_key), NumberStyles.Float, CultureInfo.InvariantCulture, out result);
         return result;
     }
 

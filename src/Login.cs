@@ -151,7 +151,7 @@ public class Login : MonoBehaviour
         this.m_assignBtn.onClick.AddListener(SendAssignAccountReq);
 
     }
-    void OnDisable()
+    void OnDestroy()
     {
         this.m_changePasswdSureBtn.onClick.RemoveAllListeners();
         this.m_changePasswdCancelBtn.onClick.RemoveAllListeners();

@@ -53,8 +53,12 @@ public class ScrollRectAutoCenter : MonoBehaviour, IEndDragHandler {
 
 		int index = 0;
 		float dis = float.MaxValue;
-		for (int i = 0; i < childCount; i++) {
+		for (int i = 0; i < target.content.childCount && childCount > 0; i++) {
 			RectTransform rectChild = target.content.GetChild (i) as RectTransform;
+			if (!rectChild.gameObject.activeSelf) {
+				continue;
+			}
+			childCount--;
 			float currentDis = Vector3.Distance (target.viewport.position, rectChild.position);
 			if (currentDis < dis) {
 				dis = currentDis;

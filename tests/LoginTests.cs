@@ -18,6 +18,11 @@ public class LoginTests
         return PlayerPrefs.GetString("tourAccount");
     }
 
+    static string Md5(string s)
+    {
+        return Convert.ToHexStringLower(System.Security.Cryptography.MD5.HashData(System.Text.Encoding.ASCII.GetBytes(s)));
+    }
+
     static void LoggedIn()
     {
         Game.RunUntil(() => Game.Notes.Last("LOGIN_SUCCEED") != null && Game.Screen == null);
@@ -39,7 +44,8 @@ public class LoginTests
         string name = Game.Register();
         Assert.True(Game.Active("login"));
         Assert.Equal(name, Game.Get<InputField>("login/account").text);
-        Assert.Equal("pw1", Game.Get<InputField>("login/password").text);
+        // only the password's MD5 is kept and filled in
+        Assert.Equal(Md5("pw1"), Game.Get<InputField>("login/password").text);
 
         Game.Click("login/quickBtn");
         Game.Click("register/overBtn");
@@ -60,7 +66,7 @@ public class LoginTests
     public void AccountLogin()
     {
         Game.Reopen();
-        Game.Register("pw1");
+        string name = Game.Register("pw1");
         Game.Type("login/password", "wrong");
         Game.Click("login/startBtn");
         Game.Tip("login130");
@@ -74,6 +80,15 @@ public class LoginTests
         Assert.Equal(32, body[0].Length);
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, body[3]);
         Assert.Equal("CLOUD", PlayerPrefs.GetString("loginType"));
+
+        // with no account or password given, the kept ones log in and stay kept
+        LoginCallBackInfo again = null;
+        BaseLogin.GetInstance().Login((info, hand) => again = info, hand => { });
+        Game.RunUntil(() => again != null);
+        Assert.Equal(200, again.errno);
+        Assert.Equal(name, again.username);
+        Assert.Equal(name, PlayerPrefs.GetString("playerAccount"));
+        Assert.Equal(Md5("pw1"), PlayerPrefs.GetString("playerPassWord"));
     }
 
     [Fact]
@@ -107,7 +122,7 @@ public class LoginTests
         Game.Click("changepassword/sureBtn");
         Game.Tip("login138");
         Assert.True(Game.Active("login"));
-        Assert.Equal("new1", Game.Get<InputField>("login/password").text);
+        Assert.Equal(Md5("new1"), Game.Get<InputField>("login/password").text);
         Game.Click("login/startBtn");
         LoggedIn();
     }
@@ -175,6 +190,9 @@ public class LoginTests
         sdk.InitSDK(AppConst.AppChannel);
         Assert.True(Game.Active("loginway"));
 
+        // the buttons still work after the screen is turned off and on again
+        Game.Screen.gameObject.SetActive(false);
+        Game.Screen.gameObject.SetActive(true);
         Game.Register();
         Game.Reopen(true);
         LoggedIn();

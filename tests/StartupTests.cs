@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using Xunit;
 
@@ -56,6 +57,17 @@ public class StartupTests
         Assert.Equal(3, GameConfig.GetInt("cfg_a"));
         Assert.Equal(1.5f, GameConfig.GetFloat("cfg_d"));
         Assert.False(GameConfig.GetBool("cfg_t"));
+
+        // under a culture with a decimal comma, values keep their dot
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            GameConfig.Add("cfg_d", 0.25);
+            Assert.Equal(2.5f, GameConfig.GetFloat("cfg_f"));
+            Assert.Equal(0.25f, GameConfig.GetFloat("cfg_d"));
+        }
+        finally { CultureInfo.CurrentCulture = culture; }
     }
 
     [Fact]

@@ -75,6 +75,10 @@ public class WidgetTests
         // child 3 (at 10) is inactive, so only the first three are measured
         sr.content.GetChild(3).gameObject.SetActive(false);
         Drag(-590, 2);
+        // children at -570, -370, -170, 30 with only the first inactive: the last is nearest
+        sr.content.GetChild(3).gameObject.SetActive(true);
+        sr.content.GetChild(0).gameObject.SetActive(false);
+        Drag(-570, 3);
         // pulled past the start: child 0 although child 1 (220) is nearest the viewport at 230
         sr.viewport.localPosition = new Vector3(230, 0, 0);
         Drag(20, 0);
@@ -168,6 +172,10 @@ public class WidgetTests
         go.SetActive(false);
         Frames(20);
         Assert.Equal(0, fly.end.childCount);
+        // turned on again it spawns at one rate, not two
+        go.SetActive(true);
+        Frames(4);
+        Assert.InRange(fly.end.childCount, 1, 3);
     }
 
     [Fact]

@@ -21,6 +21,11 @@ namespace PK_Game
             InvokeRepeating("Run", 0.1f, 0.05f);
         }
 
+        void OnDisable()
+        {
+            CancelInvoke("Run");
+        }
+
         void Run()
         {
             Transform target = null;

@@ -180,7 +180,7 @@ public class GameServer
             }
             int pad = buf[^1];
             if (pad < 1 || pad > 8) return null;
-            string json = Encoding.ASCII.GetString(buf, 0, buf.Length - pad);
+            string json = Encoding.UTF8.GetString(buf, 0, buf.Length - pad);
             string want = Convert.ToHexStringLower(SHA1.HashData(Encoding.UTF8.GetBytes(json + Secret)));
             if (want != sign.ToLowerInvariant()) return null;
             using var doc = JsonDocument.Parse(json);

@@ -268,6 +268,12 @@ namespace UnityEngine
         {
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, next = Time.time + time, rate = repeatRate });
         }
+
+        /// <summary>As in the engine, invokes go on while the object is inactive, until cancelled or destroyed.</summary>
+        public void CancelInvoke(string methodName)
+        {
+            Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
+        }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -372,7 +378,7 @@ namespace UnityEngine
             foreach (Coroutine co in coroutines.ToArray()) Step(co);
             foreach (Invocation inv in invokes.ToArray())
             {
-                if (inv.owner.isActiveAndEnabled && inv.next <= Time.time)
+                if (inv.next <= Time.time)
                 {
                     inv.next += inv.rate;
                     Call(inv.owner, inv.method);
@@ -445,7 +451,6 @@ namespace UnityEngine
                     if (pair.Value)
                     {
                         if (awoken.Contains(c)) Call(c, "OnDisable");
-                        invokes.RemoveAll(i => i.owner == c);
                         coroutines.RemoveAll(co => co.owner == c);
                     }
                     else
