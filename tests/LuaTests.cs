@@ -18,8 +18,11 @@ public class LuaTests
 
     static string RunLua(string chunk)
     {
+        string dir = Directory.CreateTempSubdirectory().FullName;
+        File.WriteAllText(Path.Combine(dir, "run.lua.bytes"), "function lua_test() " + chunk + " end");
+        ((LuaLoader)LuaFileUtils.Instance).AddSearchBundle(LuaLoader.mode + "_test", UnityEngine.AssetBundle.LoadFromFile(dir));
         LuaState lua = AppFacade.Instance.GetManager<LuaManager>().lua;
-        lua.DoString("function lua_test() " + chunk + " end");
+        lua.Require("test/run");
         return lua.Invoke<string, string>("lua_test", null, true);
     }
 

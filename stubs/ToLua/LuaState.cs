@@ -1,5 +1,5 @@
 // Stand-in for the ToLua library (LuaInterface), handed on to KeraLua (Lua 5.4): the Lua state,
-// class registration, Require, Invoke and DoString. Errors are logged with Debug.LogError.
+// class registration, Require and Invoke. Errors are logged with Debug.LogError.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -88,12 +88,6 @@ return marker, ids, wrap, class, find";
                 return;
             }
             if (lua.LoadBuffer(bytes, "@" + name) != LuaStatus.OK) LogError();
-            else Call(0, 0);
-        }
-
-        public void DoString(string chunk)
-        {
-            if (lua.LoadString(chunk, "DoString") != LuaStatus.OK) LogError();
             else Call(0, 0);
         }
 
