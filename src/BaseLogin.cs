@@ -23,17 +23,17 @@ public class BaseLogin : MonoBehaviour
     private Login m_login;
     private SDK_STATE m_sdkState;
     private LOGIN_TYPE m_loginType;
-    private string m_passWordMD5 = string.Empty;
+    private string m_passWord = string.Empty;
     private string m_playerAccount = string.Empty;
     private string m_loginAccount = string.Empty;
     private string m_loginPasswd = string.Empty;
     private string m_channel = string.Empty;
     private string m_salt = string.Empty;
-    private static object m_obj = new object();
+    private static object m_lock = new object();
     private static string APP_KEY = "YOUR_TEA_KEY_16B";
     private static string APP_SKEY = "YOUR_APP_SECRET_KEY";
 
-    private string[] offsetStr = new string[] {"0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "a", "b", "c", "d", "e", "f"};
+    private string[] hexDigits = new string[] {"0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "a", "b", "c", "d", "e", "f"};
 
     public SDK_STATE SDKState
     {
@@ -50,7 +50,7 @@ public class BaseLogin : MonoBehaviour
     //获取实例，保证实例的唯一性
     public static BaseLogin GetInstance()
     {
-        lock (m_obj)
+        lock (m_lock)
         {
             if (m_instance == null)
             {
@@ -69,8 +69,7 @@ public class BaseLogin : MonoBehaviour
         if (m_login == null)
         {
             var rs = Resources.Load<GameObject>("login/custom_login");
-            LayerManager m_lyManager = AppFacade.Instance.GetManager<LayerManager>();
-            m_sdkObj = Instantiate(rs, m_lyManager.UIRoot) as GameObject;
+            m_sdkObj = Instantiate(rs, AppFacade.Instance.GetManager<LayerManager>().UIRoot);
             m_login = m_sdkObj.GetComponent<Login>();
         }
         m_login.InitSDK();
@@ -132,24 +131,24 @@ public class BaseLogin : MonoBehaviour
             m_loginType = LOGIN_TYPE.QUICK;
         else
             m_loginType = LOGIN_TYPE.CLOUD;
-        m_passWordMD5 = passWord;
+        m_passWord = passWord;
         var str = JsonUtility.ToJson(_info);
         CreateMsgInfo(GameConfig.Get("URL_SDK_LOGIN") + "register" + "?data={0}&sign={1}",
                       str,
                       RegisterCallBack);
     }
 
-    private void CreateMsgInfo(string baseUrl, string jsonRegisterInfo, SendCallback action = null)
+    private void CreateMsgInfo(string baseUrl, string jsonInfo, SendCallback action = null)
     {
-        byte[] userNameMsg = Encoding.UTF8.GetBytes(jsonRegisterInfo);
-        byte[] desKey = Encoding.ASCII.GetBytes(APP_KEY);
+        byte[] jsonBytes = Encoding.UTF8.GetBytes(jsonInfo);
+        byte[] teaKey = Encoding.ASCII.GetBytes(APP_KEY);
 
         Tea tea = new Tea();
-        tea.Key = desKey;
-        byte[] en2 = tea.Encode(userNameMsg, 0, userNameMsg.Length);
+        tea.Key = teaKey;
+        byte[] encoded = tea.Encode(jsonBytes, 0, jsonBytes.Length);
 
-        string data = StringToHexEncode(en2);
-        string sign = StringToHexEncode(StringToSha1(jsonRegisterInfo, APP_SKEY));
+        string data = StringToHexEncode(encoded);
+        string sign = StringToHexEncode(StringToSha1(jsonInfo, APP_SKEY));
 
         string url = string.Format(baseUrl, data, sign);
 
@@ -164,7 +163,7 @@ public class BaseLogin : MonoBehaviour
         if (m_registerCallBackInfo.errno.Equals(200))
         {
             Debug.Log(" RegisterCallBack success ");
-            SaveAccountInfo(m_registerCallBackInfo.usrname, m_passWordMD5);
+            SaveAccountInfo(m_registerCallBackInfo.usrname, m_passWord);
         }
         else
         {
@@ -325,7 +324,7 @@ public class BaseLogin : MonoBehaviour
         _info.passwd = StringToMD5(passwd);
         _info.new_passwd = StringToMD5(newpasswd);
         _info.usrname = usrname;
-        m_passWordMD5 = newpasswd;
+        m_passWord = newpasswd;
         var str = JsonUtility.ToJson(_info);
         CreateMsgInfo(GameConfig.Get("URL_SDK_LOGIN") + "modify" + "?data={0}&sign={1}",
                       str,
@@ -337,7 +336,7 @@ public class BaseLogin : MonoBehaviour
         m_commonCallBackInfo = JsonUtility.FromJson<CommonCallBackInfo>(msg);
         if (m_commonCallBackInfo.errno.Equals(200))
         {
-            PlayerPrefs.SetString("playerPassWord", StringToMD5(m_passWordMD5));
+            PlayerPrefs.SetString("playerPassWord", StringToMD5(m_passWord));
         }
         else
         {
@@ -361,7 +360,7 @@ public class BaseLogin : MonoBehaviour
         _info.passwd = StringToMD5(passwd);
         _info.usrname = account;
         m_playerAccount = account;
-        m_passWordMD5 = passwd;
+        m_passWord = passwd;
         var str = JsonUtility.ToJson(_info);
         CreateMsgInfo(GameConfig.Get("URL_SDK_LOGIN") + "assign" + "?data={0}&sign={1}",
                       str,
@@ -373,7 +372,7 @@ public class BaseLogin : MonoBehaviour
         m_commonCallBackInfo = JsonUtility.FromJson<CommonCallBackInfo>(msg);
         if (m_commonCallBackInfo.errno.Equals(200))
         {
-            PlayerPrefs.SetString("playerPassWord", StringToMD5(m_passWordMD5));
+            PlayerPrefs.SetString("playerPassWord", StringToMD5(m_passWord));
             PlayerPrefs.SetString("playerAccount", m_playerAccount);
             PlayerPrefs.SetString("loginType", LOGIN_TYPE.CLOUD.ToString());
             
@@ -416,22 +415,19 @@ public class BaseLogin : MonoBehaviour
     private string StringToHexEncode(byte[] b)
     {
         string endString = String.Empty;
-        char c;
         foreach (byte v in b)
         {
-            c =(char) v;
-            int hex = Convert.ToInt32(c);
-            endString += offsetStr[((int) c >> 4)];
-            endString += offsetStr[((int) c & 15)];
+            endString += hexDigits[v >> 4];
+            endString += hexDigits[v & 15];
         }
         return endString;
     }
 
-    //sha1 加密arg0和arg2拼接的字符串
-    private byte[] StringToSha1(string arg0, string arg2)
+    //sha1 加密text和key拼接的字符串
+    private byte[] StringToSha1(string text, string key)
     {
         var sha1Cp = new SHA1CryptoServiceProvider();
-        var buffer = Encoding.UTF8.GetBytes(arg0 + arg2);
+        var buffer = Encoding.UTF8.GetBytes(text + key);
         var cipherText = sha1Cp.ComputeHash(buffer);
         sha1Cp.Clear();
         sha1Cp.Dispose();
@@ -466,9 +462,8 @@ public class BaseLogin : MonoBehaviour
         //message box 显示网络连接失败,显示 在主界面上
         if (m_login)
         {
-            Login wnd = m_login;
-            StartCoroutine(wnd.ShowTips("Network error, Please try again."));
-            wnd.DelayCloseTips(1.5f);
+            StartCoroutine(m_login.ShowTips("Network error, Please try again."));
+            m_login.DelayCloseTips(1.5f);
         }
     }
 
