@@ -38,9 +38,9 @@ public class Login : MonoBehaviour
 
     private Toggle m_showPasswdToggle;
 
-    private Button m_qucikLoginExitBtn;
-    private Button m_qucikLoginBtn;
-    private Button m_qucikRegisterBtn;
+    private Button m_quickLoginExitBtn;
+    private Button m_quickLoginBtn;
+    private Button m_quickRegisterBtn;
     private Dropdown m_dropdown;
 
     private Button m_changePasswdSureBtn;
@@ -85,9 +85,9 @@ public class Login : MonoBehaviour
         this.m_changePasswdNewPasswdInput = this.transform.Find("changepassword/password1").GetComponent<InputField>();
         this.m_changePasswdConfirmNewPasswdInput = this.transform.Find("changepassword/password2").GetComponent<InputField>();
 
-        this.m_qucikLoginExitBtn = this.transform.Find("quicklogin/exitBtn").GetComponent<Button>();
-        this.m_qucikLoginBtn = this.transform.Find("quicklogin/startBtn").GetComponent<Button>();
-        this.m_qucikRegisterBtn = this.transform.Find("quicklogin/quickBtn").GetComponent<Button>();
+        this.m_quickLoginExitBtn = this.transform.Find("quicklogin/exitBtn").GetComponent<Button>();
+        this.m_quickLoginBtn = this.transform.Find("quicklogin/startBtn").GetComponent<Button>();
+        this.m_quickRegisterBtn = this.transform.Find("quicklogin/quickBtn").GetComponent<Button>();
         this.m_dropdown = this.transform.Find("quicklogin/Dropdown").GetComponent<Dropdown>();
 
 
@@ -130,9 +130,9 @@ public class Login : MonoBehaviour
         this.m_registerBackBtn.onClick.AddListener(ExitAccountRegisterPanel);
         this.m_registerBtn.onClick.AddListener(SendAccountRegisterReq);
 
-        this.m_qucikLoginExitBtn.onClick.AddListener(ExitLoginPanel);
-        this.m_qucikLoginBtn.onClick.AddListener(QuickLogin);
-        this.m_qucikRegisterBtn.onClick.AddListener(EnterAssginAccountPanel);
+        this.m_quickLoginExitBtn.onClick.AddListener(ExitLoginPanel);
+        this.m_quickLoginBtn.onClick.AddListener(QuickLogin);
+        this.m_quickRegisterBtn.onClick.AddListener(EnterAssginAccountPanel);
 
         this.m_loginWayBtn1.onClick.AddListener(SendQuickRegisterReq);
         this.m_loginWayBtn2.onClick.AddListener(EnterPlayerAccountPanel);
@@ -160,9 +160,9 @@ public class Login : MonoBehaviour
         this.m_registerBackBtn.onClick.RemoveAllListeners();
         this.m_registerBtn.onClick.RemoveAllListeners();
 
-        this.m_qucikLoginExitBtn.onClick.RemoveAllListeners();
-        this.m_qucikLoginBtn.onClick.RemoveAllListeners();
-        this.m_qucikRegisterBtn.onClick.RemoveAllListeners();
+        this.m_quickLoginExitBtn.onClick.RemoveAllListeners();
+        this.m_quickLoginBtn.onClick.RemoveAllListeners();
+        this.m_quickRegisterBtn.onClick.RemoveAllListeners();
 
 
         this.m_loginWayBtn1.onClick.RemoveAllListeners();
@@ -285,10 +285,10 @@ public class Login : MonoBehaviour
         }
         else
         {
-            string strMapInfo = string.Format("账号注册失败 error code: {0} error msg :{1}", info.errno, info.what);
+            string errorInfo = string.Format("账号注册失败 error code: {0} error msg :{1}", info.errno, info.what);
             StartCoroutine(ShowTips(langstr("login124")));
 
-            Debug.Log("Account register failed…" + strMapInfo);
+            Debug.Log("Account register failed…" + errorInfo);
         }
     }
 
@@ -303,7 +303,7 @@ public class Login : MonoBehaviour
 
     private void ExitAccountRegisterPanel()
     {
-        this.m_registerObj.gameObject.SetActive(false);
+        this.m_registerObj.SetActive(false);
         this.m_loginObj.SetActive(true);
     }
 
@@ -311,7 +311,7 @@ public class Login : MonoBehaviour
     {
 
         this.m_loginObj.SetActive(false);
-        this.m_changePasswdObj.gameObject.SetActive(true);
+        this.m_changePasswdObj.SetActive(true);
         this.m_changePasswdAccountInput.text = PlayerPrefs.GetString("playerAccount");
         this.m_changePasswdOldPasswdInput.text = string.Empty;
         this.m_changePasswdNewPasswdInput.text = string.Empty;
@@ -320,7 +320,7 @@ public class Login : MonoBehaviour
 
     private void EnterRegisterPanel()
     {
-        this.m_registerObj.gameObject.SetActive(true);
+        this.m_registerObj.SetActive(true);
         this.m_loginObj.SetActive(false);
     }
 
@@ -387,9 +387,9 @@ public class Login : MonoBehaviour
         }
         else
         {
-            string strMapInfo = string.Format("SDK login failed error code:{0} error msg:{1}", info.errno, info.what);
+            string errorInfo = string.Format("SDK login failed error code:{0} error msg:{1}", info.errno, info.what);
             StartCoroutine(ShowTips(langstr("login131")));
-            Debug.Log(" AccountLoginCallBack --- " + strMapInfo);
+            Debug.Log(" AccountLoginCallBack --- " + errorInfo);
         }
     }
 
@@ -415,8 +415,7 @@ public class Login : MonoBehaviour
         if (strs[0] == "0")
         {
             StartCoroutine(ShowTips(langstr("login132")));
-            LOGIN_TYPE loginType = BaseLogin.GetInstance().LoginType;
-            PlayerPrefs.SetString("loginType", loginType.ToString());
+            PlayerPrefs.SetString("loginType", BaseLogin.GetInstance().LoginType.ToString());
             PlayerPrefs.Save();
             SDKClient.GetInstance().OnMessage("FACEBOOK_LOGIN|" + strs[1]);
             BaseLogin.GetInstance().DestorySDK();
@@ -469,14 +468,14 @@ public class Login : MonoBehaviour
     {
         this.m_loginWayObj.SetActive(false);
         this.m_assignAccountObj.SetActive(false);
-        this.m_quickLoginObj.gameObject.SetActive(true);
+        this.m_quickLoginObj.SetActive(true);
 
         string tourAccount = PlayerPrefs.GetString("tourAccount");
 
         List<Dropdown.OptionData> list = new List<Dropdown.OptionData>();
-        Dropdown.OptionData mOptionData = new Dropdown.OptionData();
-        mOptionData.text = string.Format(langstr("login135"), tourAccount);
-        list.Add(mOptionData);
+        Dropdown.OptionData optionData = new Dropdown.OptionData();
+        optionData.text = string.Format(langstr("login135"), tourAccount);
+        list.Add(optionData);
 
         this.m_dropdown.options = list;
         this.m_dropdown.value = 0;
@@ -497,7 +496,7 @@ public class Login : MonoBehaviour
         this.m_registerObj.SetActive(false);
         this.m_changePasswdObj.SetActive(false);
         this.m_assignAccountObj.SetActive(false);
-        this.m_quickLoginObj.gameObject.SetActive(false);
+        this.m_quickLoginObj.SetActive(false);
         this.m_loginObj.SetActive(true);
 
         string userAccount = PlayerPrefs.GetString("playerAccount");
@@ -563,8 +562,8 @@ public class Login : MonoBehaviour
                 StartCoroutine(ShowTips(langstr("login148")));
 
             }
-            string strMapInfo = string.Format("密码修改失败 error code{0}", info.errno);
-            Debug.Log(" ModifyPasswdCallBack ---" + strMapInfo);
+            string errorInfo = string.Format("密码修改失败 error code{0}", info.errno);
+            Debug.Log(" ModifyPasswdCallBack ---" + errorInfo);
         }
     }
 
@@ -602,7 +601,7 @@ public class Login : MonoBehaviour
         }
         else
         {
-            string strMapInfo = string.Format("账号绑定失败 error code:{0} error msg:{1}", info.errno, info.what);
+            string errorInfo = string.Format("账号绑定失败 error code:{0} error msg:{1}", info.errno, info.what);
             if (info.errno.Equals(401))
             {
                 StartCoroutine(ShowTips(langstr("login140")));
@@ -611,13 +610,13 @@ public class Login : MonoBehaviour
             {
                 StartCoroutine(ShowTips(langstr("login141")));
             }
-            Debug.Log(" AssignAccountCallBack -- " + strMapInfo);
+            Debug.Log(" AssignAccountCallBack -- " + errorInfo);
         }
     }
 
     private void CancelModifyPasswd()
     {
-        this.m_changePasswdObj.gameObject.SetActive(false);
+        this.m_changePasswdObj.SetActive(false);
         this.m_loginObj.SetActive(true);
     }
 
@@ -643,14 +642,14 @@ public class Login : MonoBehaviour
                 info = langstr("login146");
                 break;
         }
-        this.m_infoTipsObj.gameObject.SetActive(true);
+        this.m_infoTipsObj.SetActive(true);
 
-        this.m_infoText.text = string.Format(info);
+        this.m_infoText.text = info;
         this.m_infoText.gameObject.SetActive(true);
     }
     private void CloseTips()
     {
-        this.m_infoTipsObj.gameObject.SetActive(false);
+        this.m_infoTipsObj.SetActive(false);
         this.m_infoText.gameObject.SetActive(false);
     }
 
@@ -675,14 +674,14 @@ public class Login : MonoBehaviour
 
     public IEnumerator ShowTips(string content)
     {
-        m_stateText.text = (content);
-        m_infoTipsObj.gameObject.SetActive(true);
+        m_stateText.text = content;
+        m_infoTipsObj.SetActive(true);
         this.m_stateText.gameObject.SetActive(true);
         yield return new WaitForSeconds(1.5f);
         this.m_stateText.gameObject.SetActive(false);
         if (!this.m_infoText.IsActive())
         {
-            m_infoTipsObj.gameObject.SetActive(false);
+            m_infoTipsObj.SetActive(false);
         }
     }
 
@@ -691,7 +690,6 @@ public class Login : MonoBehaviour
     /// </summary>
     public static string langstr(string index)
     {
-        string str = Util.InvokeLuaFunction<string, string>(METHOD_NAME, index);
-        return str;
+        return Util.InvokeLuaFunction<string, string>(METHOD_NAME, index);
     }
 }

@@ -96,7 +96,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; private set; }
-        public GameObject gameObject { get { return this; } }
         public bool activeSelf { get { return m_active; } }
 
         public bool activeInHierarchy
