@@ -8,7 +8,7 @@ using DG.Tweening;
 public class ScrollRectAutoCenter : MonoBehaviour, IEndDragHandler {
 	public ScrollRect target;
 	public bool ishorizontal = true;
-	private Action<int> onPositionCount;
+	private Action<int> onCenterChild;
 
 	public void OnEndDrag (PointerEventData _eventData) {
 		if(target == null || target.content == null) {
@@ -19,15 +19,15 @@ public class ScrollRectAutoCenter : MonoBehaviour, IEndDragHandler {
 	}
 
 	public void SetListener(Action<int> _ls){
-		this.onPositionCount = _ls;
+		this.onCenterChild = _ls;
 	}
 
 	private void BeginCenter() {
 		int child = this.CalcCenterChild ();
 		this.MoveContent (child);
 		// The listener gets the index as the tween starts, not after it ends.
-		if(this.onPositionCount != null){
-			this.onPositionCount (child);
+		if(this.onCenterChild != null){
+			this.onCenterChild (child);
 		}
 	}
 

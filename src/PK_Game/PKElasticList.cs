@@ -12,7 +12,7 @@ namespace PK_Game
         /// Gap between neighbouring items; slot i sits at -(width + 10) * i on the chosen axis, so
         /// with width 100 slot 2 is at -220.
         /// </summary>
-        const float silp = 10;
+        const float gap = 10;
 
         List<Transform> childs = new List<Transform>();
         int width;
@@ -42,11 +42,11 @@ namespace PK_Game
                 Vector3 newPos;
                 if (isHorizontal)
                 {
-                    newPos = new Vector3(-(width + silp) * childs.Count, 0, 0);
+                    newPos = new Vector3(-(width + gap) * childs.Count, 0, 0);
                 }
                 else
                 {
-                    newPos = new Vector3(0, -(width + silp) * childs.Count, 0);
+                    newPos = new Vector3(0, -(width + gap) * childs.Count, 0);
                 }
 
                 _ts[i].localPosition = newPos;
@@ -87,7 +87,7 @@ namespace PK_Game
             // Drops the item 100 units and shrinks it to zero over moveTime; the object is
             // destroyed after 0.55s.
             DOTween.To(()=> _t.localPosition, (_pos) => _t.localPosition = _pos, _t.localPosition + new Vector3(0, -100, 0), moveTime).PlayForward();
-            DOTween.To(()=> _t.localScale, (_pos) => _t.localScale = _pos, Vector3.zero, moveTime).PlayForward();
+            DOTween.To(()=> _t.localScale, (_scale) => _t.localScale = _scale, Vector3.zero, moveTime).PlayForward();
             Destroy(_t.gameObject, 0.55f);
         }
         void MoveChild(Transform _t, int _i)
@@ -95,11 +95,11 @@ namespace PK_Game
             Vector3 newPos;
             if (isHorizontal)
             {
-                newPos = new Vector3(-(width + silp) * _i, 0, 0);
+                newPos = new Vector3(-(width + gap) * _i, 0, 0);
             }
             else
             {
-                newPos = new Vector3(0, -(width + silp) * _i, 0);
+                newPos = new Vector3(0, -(width + gap) * _i, 0);
             }
 
             DOTween.To(() => _t.localPosition, (_pos) => _t.localPosition = _pos, newPos, moveTime).PlayForward();

@@ -44,7 +44,7 @@ namespace PK_Game
             target.SetParent(end);
             // Each item starts at start's x with a random height between bottom and top, then
             // flies straight across to end's x.
-            Vector3 pos = new Vector3(start.position.x, Random.Range(bottom.transform.position.y, top.transform.position.y), 0);
+            Vector3 pos = new Vector3(start.position.x, Random.Range(bottom.position.y, top.position.y), 0);
             Vector3 newPos = new Vector3(end.position.x, pos.y, 0);
 
             target.position = pos;
