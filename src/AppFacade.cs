@@ -59,7 +59,7 @@ public class AppFacade : Facade
         if (!mManagers.TryGetValue(key, out mgr))
         {
             // Startup must have set the main object first, or this throws.
-            mgr = (IManager)mMainObject.AddComponent<T>();
+            mgr = mMainObject.AddComponent<T>();
             mManagers.Add(key, mgr);
         }
         return (T)mgr;

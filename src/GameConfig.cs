@@ -6,17 +6,17 @@ public static class GameConfig
 {
     static Dictionary<string, string> configs = new Dictionary<string, string>();
 
-    public static void Set(string _line)
+    public static void Set(string _text)
     {
         // Splits on '\n' only; a trailing '\r' is removed by the Trim below.
-        Set(_line.Split('\n'));
+        Set(_text.Split('\n'));
     }
 
-    public static void Set(string[] _line)
+    public static void Set(string[] _lines)
     {
-        for (int i = 0; i < _line.Length; i++)
+        for (int i = 0; i < _lines.Length; i++)
         {
-            string temp = _line[i].Trim();
+            string temp = _lines[i].Trim();
             // All spaces are stripped, so values cannot keep them: "name = a b" stores "ab" under
             // "name".
             temp = temp.Replace(" ", string.Empty);

@@ -2,7 +2,7 @@ using LuaInterface;
 using System.IO;
 using UnityEngine;
 
-public class LuaLoader : LuaInterface.LuaFileUtils
+public class LuaLoader : LuaFileUtils
 {
     public static string mode = string.Empty;
 
