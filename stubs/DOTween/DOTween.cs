@@ -18,17 +18,16 @@ namespace DG.Tweening
         internal DOSetter<Vector3> setter;
         internal Vector3 from, to;
         internal float duration, elapsed;
-        internal bool started, playing = true;
+        internal bool started;
 
+        // Tweens play as soon as they are made, so this has nothing more to start.
         public void PlayForward()
         {
-            playing = true;
         }
 
         /// <summary>Moves on by deltaTime with an out-quad ease; true once it has reached its end.</summary>
         internal bool Step(float deltaTime)
         {
-            if (!playing) return false;
             if (!started)
             {
                 started = true;

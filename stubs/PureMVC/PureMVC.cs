@@ -13,11 +13,6 @@ namespace PureMVC.Interfaces
         string Type { get; set; }
     }
 
-    public interface ICommand
-    {
-        void Execute(INotification notification);
-    }
-
     public interface IProxy
     {
         string ProxyName { get; }
@@ -151,7 +146,7 @@ namespace PureMVC.Patterns
             Type commandType;
             if (commands.TryGetValue(notification.Name, out commandType))
             {
-                ((ICommand)Activator.CreateInstance(commandType)).Execute(notification);
+                ((SimpleCommand)Activator.CreateInstance(commandType)).Execute(notification);
             }
             foreach (IMediator mediator in new List<IMediator>(mediators.Values))
             {
@@ -178,20 +173,15 @@ namespace PureMVC.Patterns
         }
     }
 
-    public class SimpleCommand : ICommand
+    public class SimpleCommand
     {
-        protected Facade Facade
-        {
-            get { return Facade.Instance; }
-        }
-
         public virtual void Execute(INotification notification)
         {
         }
 
         public void SendNotification(string notificationName, object body = null, string type = null)
         {
-            Facade.SendNotification(notificationName, body, type);
+            Facade.Instance.SendNotification(notificationName, body, type);
         }
     }
 }

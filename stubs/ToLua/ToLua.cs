@@ -120,14 +120,10 @@ namespace LuaInterface
             return o;
         }
 
-        // Pushes a C# value for Lua: nil, boolean, number, string or object.
+        // Pushes a C# value for Lua: a string as a string, else as PushObject does.
         internal static void PushVar(IntPtr L, object o)
         {
-            Lua lua = Lua.FromIntPtr(L);
-            if (o == null) lua.PushNil();
-            else if (o is string) lua.PushString((string)o);
-            else if (o is bool) lua.PushBoolean((bool)o);
-            else if (o is int || o is long || o is float || o is double) lua.PushNumber(Convert.ToDouble(o));
+            if (o is string) Lua.FromIntPtr(L).PushString((string)o);
             else PushObject(L, o);
         }
     }

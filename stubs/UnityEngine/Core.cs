@@ -291,11 +291,7 @@ namespace UnityEngine
     {
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public class Coroutine : YieldInstruction
+    public class Coroutine
     {
         internal MonoBehaviour owner;
         internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -303,7 +299,7 @@ namespace UnityEngine
         internal int frame;
     }
 
-    public class WaitForSeconds : YieldInstruction
+    public class WaitForSeconds
     {
         internal float seconds;
 
@@ -313,7 +309,7 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public class AsyncOperation
     {
         public virtual bool isDone { get { return true; } }
     }
@@ -321,7 +317,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; }
     }
 
     public static class Debug
@@ -364,7 +359,6 @@ namespace UnityEngine
         public static void Frame(float deltaTime)
         {
             frameCount++;
-            Time.deltaTime = deltaTime;
             Time.time += deltaTime;
             foreach (Behaviour b in components.OfType<Behaviour>().ToArray())
             {
